@@ -17,7 +17,7 @@ namespace OperacjeBankowePlugin
 		/// The identifier must stay the same across builds so the host treats this as the same
 		/// group.
 		/// </summary>
-		public Guid Identyfikator => new(new Guid("B3C4D5E6-F7A8-9B0C-1D2E-3F4A5B6C7D8E").ToString());
+		public Guid Identyfikator => new("B3C4D5E6-F7A8-9B0C-1D2E-3F4A5B6C7D8E");
 		public string Nazwa => "Operacje na operacjach bankowych";
 		public string Opis => "Masowe operacje na operacjach bankowych (przypisywanie podmiotów)";
 
