@@ -67,14 +67,14 @@ namespace OperacjeBankowePlugin
 			IOperacjeBankowe operacjeBankowe = uchwyt.PodajObiektTypu<IOperacjeBankowe>();
 			// Selected ids are matched against the full transaction list; an id with no match is
 			// dropped silently rather than reported as failed.
-			var wszystkieOperacje = operacjeBankowe.Dane.Wszystkie()
+			var wybraneOperacje = operacjeBankowe.Dane.Wszystkie()
 				.Where(o => identyfikatoryWybranychElementow.Contains(o.Id))
 				.ToList();
 
 			IOknoOperacjiZbiorczej oknoZbiorcze = uchwyt.PodajObiektTypu<IOknoOperacjiZbiorczej>();
 			oknoZbiorcze.Tytul = "Przypisywanie: " + wybranyPodmiot.NazwaSkrocona;
 
-			oknoZbiorcze.Pokaz(wszystkieOperacje, operacja =>
+			oknoZbiorcze.Pokaz(wybraneOperacje, operacja =>
 			{
 				try
 				{

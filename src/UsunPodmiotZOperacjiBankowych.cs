@@ -44,14 +44,14 @@ namespace OperacjeBankowePlugin
 				return;
 
 			IOperacjeBankowe operacjeBankowe = uchwyt.PodajObiektTypu<IOperacjeBankowe>();
-			var wszystkieOperacje = operacjeBankowe.Dane.Wszystkie()
+			var wybraneOperacje = operacjeBankowe.Dane.Wszystkie()
 				.Where(o => identyfikatoryWybranychElementow.Contains(o.Id))
 				.ToList();
 
 			IOknoOperacjiZbiorczej oknoZbiorcze = uchwyt.PodajObiektTypu<IOknoOperacjiZbiorczej>();
 			oknoZbiorcze.Tytul = "Usuwanie podmiotu z operacji bankowych";
 
-			oknoZbiorcze.Pokaz(wszystkieOperacje, operacja =>
+			oknoZbiorcze.Pokaz(wybraneOperacje, operacja =>
 			{
 				try
 				{
